@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to ProjectileBase and exists as a separate component type.
+/// </summary>
+public class ProjectileLaser : ProjectileBase {
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Spoted : MonoBehaviour {
+
+	public void OnTriggerEnter(Collider other) {
+		if(other.tag=="Player") {
+			GameObject.Find("LevelManager").SendMessage("Spotted");
+			// Destroying the parent stops this checkpoint from reporting again.
+			Destroy(transform.parent.gameObject);
+		}
+	}
+}
