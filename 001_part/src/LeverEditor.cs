@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEditor;
 
 using Assets.Scripts;
 
@@ -36,6 +37,7 @@ public class LeverEditor : MonoBehaviour
 
 	private void Start()
 	{
+		_levelManager = GameObject.Find("LevelManager").GetComponent<LevelManager>();
 		// This builds an empty level hierarchy whose child names match what LevelManager looks up:
 		// GameElements, BonusBalloonSpawns and PlayerSpawns.
 		_level = new GameObject("Level") {tag = "Level"};
@@ -146,6 +148,7 @@ public class LeverEditor : MonoBehaviour
 
 	private void SaveLevel()
 	{
+		PrefabUtility.CreatePrefab(string.Format("Assets/Resources/Levels/Level_{0}.prefab", _levelManager.LevelToLoad), _level);
 	}
 
 	/// <summary>

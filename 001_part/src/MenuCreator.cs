@@ -3,7 +3,7 @@ using UnityEngine;
 public class MenuCreator : MonoBehaviour {
 
 	// Use this for initialization
-	void StartMenu () {
+	void Start () {
 		CreateGridMenu(2f,2.5f,5,10,16,3,0);
 
 
@@ -84,6 +84,14 @@ public class MenuCreator : MonoBehaviour {
 		
 	}
 
+
+	// Called by a level button's BtGUi, with the level number as Param.
+	void SelectLevel (string level) {
+		LevelManager.CurrentLevel = int.Parse(level);
+		GameManager.CurrentLevel = LevelManager.CurrentLevel;
+		GameManager.LevelToLoad = "Game";
+		Application.LoadLevel("Loading");
+	}
 
 	/// <summary>
 	/// For example, 125 s becomes "02:05".

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// La flèche du joueur, tournée vers l'objectif suivant.
+/// </summary>
+public class Arrow : MonoBehaviour
+{
+	private Transform _target;
+
+	private void UpdateTarget(Transform target)
+	{
+		_target = target;
+	}
+
+	private void Update()
+	{
+		if (_target)
+			transform.LookAt(_target.position);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AudioManager : MonoBehaviour
+{
+	private void Crash()
+	{
+		audio.Play();
+	}
+}

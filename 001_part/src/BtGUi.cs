@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Un bouton : au clic, envoie Message avec Param à l'objet Target.
+/// </summary>
+public class BtGUi : MonoBehaviour
+{
+	public string Target;
+	public string Message;
+	public string Param;
+
+	private void OnMouseUpAsButton()
+	{
+		if (enabled)
+			GameObject.Find(Target).SendMessage(Message, Param);
+	}
+}
