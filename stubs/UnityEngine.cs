@@ -98,7 +98,6 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public Renderer renderer => gameObject.renderer;
 		public Collider collider => gameObject.collider;
-		public Camera camera => gameObject.camera;
 		public AudioSource audio => GetComponent<AudioSource>();
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -249,7 +248,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d) => a * (1 / d);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
 		internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-		public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
 	}
 
 	public struct Quaternion

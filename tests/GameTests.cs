@@ -93,7 +93,7 @@ public partial class Jobs
 		Host.Touch(Scenes.Player, rock);
 		Assert.Equal("Lose: Crash", Text("Result"));
 		Assert.True(GameObject.Find("AudioManager").GetComponent<AudioSource>().isPlaying);
-		Win(1);
+		Win(61);
 		Assert.Equal("Lose: Crash", Text("Result"));
 		Assert.Equal(1, GameManager.LevelStars[0]);
 
@@ -111,12 +111,14 @@ public partial class Jobs
 		Assert.All(spawns, spawn => Assert.False(spawn.gameObject.activeSelf));
 		Assert.Contains(level.Find("PlayerSpawns").Cast<Transform>(), spawn => spawn.position.Equals(Scenes.Player.transform.position));
 		var popped = new List<Vector3>();
-		for (GameObject balloon; (balloon = GameObject.Find("BonusBalloon(Clone)")) != null;)
+		for (int shot = 1; shot <= 3; shot++)
 		{
+			var balloon = GameObject.Find("BonusBalloon(Clone)");
 			popped.Add(balloon.transform.position);
 			Shoot(balloon);
-			Assert.Equal(popped.Count < 2 ? null : "Win: 3 stars", Text("Result"));
+			Assert.Equal(shot < 2 ? null : "Win: 3 stars", Text("Result"));
 		}
+		Assert.Null(GameObject.Find("BonusBalloon(Clone)"));
 		Assert.Equal(3, popped.Distinct().Count());
 		Assert.All(popped, position => Assert.Contains(spawns, spawn => spawn.position.Equals(position)));
 	}
