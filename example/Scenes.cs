@@ -4,9 +4,7 @@ using Assets.Scripts;
 
 using UnityEngine;
 
-/// <summary>
-/// What the Unity scene and prefab files hold: the prefabs, and the scenes Home, Loading and Game.
-/// </summary>
+// What the Unity scene and prefab files hold: the prefabs, and the scenes Home, Loading and Game.
 public static class Scenes
 {
 	public static GameObject Player
@@ -114,9 +112,7 @@ public static class Scenes
 		};
 	}
 
-	/// <summary>
-	/// Charge la scène de jeu au niveau donné et la démarre : le compte à rebours affiche 3.
-	/// </summary>
+	// Charge la scène de jeu au niveau donné et la démarre : le compte à rebours affiche 3.
 	public static LevelManager Load(int level)
 	{
 		LevelManager.CurrentLevel = level;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// La flèche du joueur, tournée vers l'objectif suivant.
-/// </summary>
+// La flèche du joueur, tournée vers l'objectif suivant.
 public class Arrow : MonoBehaviour
 {
 	private Transform _target;

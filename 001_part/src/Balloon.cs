@@ -1,13 +1,9 @@
 using UnityEngine;
 
-/// <summary>
-/// Un ballon : touché par un projectile, il prévient le LevelManager et disparaît.
-/// </summary>
+// Un ballon : touché par un projectile, il prévient le LevelManager et disparaît.
 public class Balloon : MonoBehaviour
 {
-	/// <summary>
-	/// GameElementPassed pour un élément de niveau, BonusBalloonDestroyed pour un ballon bonus.
-	/// </summary>
+	// GameElementPassed pour un élément de niveau, BonusBalloonDestroyed pour un ballon bonus.
 	public string Message;
 
 	private void OnCollisionEnter(Collision collision)

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Un bouton : au clic, envoie Message avec Param à l'objet Target.
-/// </summary>
+// Un bouton : au clic, envoie Message avec Param à l'objet Target.
 public class BtGUi : MonoBehaviour
 {
 	public string Target;

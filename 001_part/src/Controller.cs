@@ -2,9 +2,7 @@ using System;
 
 using UnityEngine;
 
-/// <summary>
-/// Les commandes à l'écran.
-/// </summary>
+// Les commandes à l'écran.
 public class Controller : MonoBehaviour
 {
 	public enum ControlType

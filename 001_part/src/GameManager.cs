@@ -3,26 +3,18 @@ using System.Linq;
 
 using UnityEngine;
 
-/// <summary>
-/// La progression du joueur, commune à toutes les scènes et sauvegardée dans les PlayerPrefs.
-/// </summary>
+// La progression du joueur, commune à toutes les scènes et sauvegardée dans les PlayerPrefs.
 public static class GameManager
 {
 	public static int CurrentLevel = 1;
 
-	/// <summary>
-	/// La scène que la scène Loading charge.
-	/// </summary>
+	// La scène que la scène Loading charge.
 	public static string LevelToLoad;
 
-	/// <summary>
-	/// Étoiles + 1 par niveau, 0 pour un niveau verrouillé.
-	/// </summary>
+	// Étoiles + 1 par niveau, 0 pour un niveau verrouillé.
 	public static int[] LevelStars = Load("LevelStars");
 
-	/// <summary>
-	/// Temps par niveau en secondes, 0 si aucun.
-	/// </summary>
+	// Temps par niveau en secondes, 0 si aucun.
 	public static int[] LevelTimes = Load("LevelTimes");
 
 	static GameManager()

@@ -2,15 +2,11 @@ using Assets.Scripts;
 
 using UnityEngine;
 
-/// <summary>
-/// Réglages d'un niveau, portés par la racine de son prefab.
-/// </summary>
+// Réglages d'un niveau, portés par la racine de son prefab.
 public class Level : MonoBehaviour
 {
 	public GameMode Mode;
 
-	/// <summary>
-	/// Le temps imparti, en secondes.
-	/// </summary>
+	// Le temps imparti, en secondes.
 	public float Time;
 }

@@ -4,9 +4,7 @@ public class LevelBonus : Level
 {
 	public int BalloonsToShoot;
 
-	/// <summary>
-	/// Le nombre de ballons posés, chacun sur un spawn différent.
-	/// </summary>
+	// Le nombre de ballons posés, chacun sur un spawn différent.
 	public int BalloonsCount;
 
 	public GameObject BonusBalloonPrefab;

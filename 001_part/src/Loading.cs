@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// La scène de chargement : charge la scène demandée.
-/// </summary>
+// La scène de chargement : charge la scène demandée.
 public class Loading : MonoBehaviour
 {
 	private void Start()

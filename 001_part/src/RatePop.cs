@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Invite à noter le jeu sur la page du store.
-/// </summary>
+// Invite à noter le jeu sur la page du store.
 public class RatePop : MonoBehaviour
 {
 	private void rateplease(string url)

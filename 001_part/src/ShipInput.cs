@@ -4,9 +4,7 @@ public class ShipInput : MonoBehaviour
 {
 	public float Speed = 10;
 
-	/// <summary>
-	/// En degrés par seconde.
-	/// </summary>
+	// En degrés par seconde.
 	public float TurnSpeed = 90;
 
 	private void Update()

@@ -2,9 +2,7 @@ using System.Collections;
 
 using UnityEngine;
 
-/// <summary>
-/// Affiche l'état de la partie et le compte à rebours.
-/// </summary>
+// Affiche l'état de la partie et le compte à rebours.
 public class UIManager : MonoBehaviour
 {
 	public enum UiEventType
