@@ -27,6 +27,7 @@ namespace UnityEngine
 			axes.Clear();
 			Scenes.Clear();
 			Log.Clear();
+			Drawn.Clear();
 			levelToLoad = null;
 			PlayerPrefs.prefs = null;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
