@@ -3,7 +3,7 @@ using System.Linq;
 
 using UnityEngine;
 
-// Le niveau 1 joué comme le lecteur Unity le jouerait : compte à rebours, arches, arrivée.
+// Level 1 played as the Unity player would run it: countdown, arches, arrival.
 Scenes.Setup();
 Scenes.Load(1);
 for (int i = 0; i < 3; i++)

@@ -32,7 +32,7 @@ public static class Scenes
 		endPoint.isTrigger = true;
 		Make<Renderer>("Arch", endPoint.gameObject);
 		Host.Prefab("EndPoint", endPoint.gameObject);
-		// Le trigger est deux niveaux sous l'arche : Spoted détruit son parent, pas l'arche.
+		// The trigger sits two levels below the arch: Spoted destroys its parent, not the arch.
 		var arch = Make<Renderer>("Arch");
 		Make<Spoted>("Spot", Make<Transform>("Gate", arch.gameObject).gameObject, "Untagged", typeof(Collider)).collider.isTrigger = true;
 		Host.Prefab("Arch", arch.gameObject);
@@ -112,7 +112,7 @@ public static class Scenes
 		};
 	}
 
-	// Charge la scène de jeu au niveau donné et la démarre : le compte à rebours affiche 3.
+	// Loads the Game scene at a level and starts it: the countdown shows 3.
 	public static LevelManager Load(int level)
 	{
 		LevelManager.CurrentLevel = level;

@@ -288,7 +288,7 @@ public partial class Jobs
 		Assert.Contains("Ad cached", Host.Log);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("OpenURL"));
 
-		// Un nouveau démarrage : le jeu chargé à neuf lit la progression sauvegardée.
+		// A new start: the game loaded afresh reads the saved progress.
 		var restart = new AssemblyLoadContext("restart", true);
 		restart.LoadFromAssemblyPath(typeof(Host).Assembly.Location);
 		var saved = (int[])restart.LoadFromAssemblyPath(typeof(GameManager).Assembly.Location).GetType("GameManager").GetField("LevelStars").GetValue(null);
