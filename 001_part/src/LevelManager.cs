@@ -309,7 +309,7 @@ public class LevelManager : MonoBehaviour
 
 	private IEnumerator ad(string m){
 		yield return new WaitForSeconds(.1f);
-		StartCoroutine(GameManager.ShowAd("ok"));
+		StartCoroutine(GameManager.ShowAd(m));
 	} 
 
 	/// <summary>
