@@ -480,7 +480,7 @@ public class LevelManager : MonoBehaviour
 	{
 		Transform spawner = _level.transform.FindChild("BonusBalloonSpawns");
 		
-		var spawnLocations = spawner.Cast<object>().Cast<Transform>().ToList();
+		var spawnLocations = spawner.Cast<Transform>().ToList();
 		GameObject prefab = ((LevelBonus)_level).BonusBalloonPrefab;
 
 		Debug.Log(spawnLocations.Count + " / " + ((LevelBonus) _level).BalloonsCount);
@@ -600,15 +600,11 @@ public class LevelManager : MonoBehaviour
 	#region Utility functions
 	private void DisablePlayerControl()
 	{
-		var playerInput = _player.GetComponent<ShipInput>();
-
-		playerInput.enabled = false;
+		_player.GetComponent<ShipInput>().enabled = false;
 	}
 	private void EnablePlayerControl()
 	{
-		var playerInput = _player.GetComponent<ShipInput>();
-
-		playerInput.enabled = true;
+		_player.GetComponent<ShipInput>().enabled = true;
 	}
 	#endregion
 

@@ -25,14 +25,13 @@ public class MenuCreator : MonoBehaviour {
 	/// </summary>
 	void CreateGridMenu (float largeurBT, float hauteurBT, float nbCol,float nbBt, float bx, float by, int page) {
 		
-		float nbCO = nbCol;
 		for (int i=0;i<nbBt;i++){
-			float xPos = bx+largeurBT*(i%nbCO);
-			// The cast truncates i/nbCO to an integer row index.
-			float yPos = by -hauteurBT*(int)( i/nbCO  );
+			float xPos = bx+largeurBT*(i%nbCol);
+			// The cast truncates i/nbCol to an integer row index.
+			float yPos = by -hauteurBT*(int)( i/nbCol  );
 
 
-			GameObject BtContainer = (GameObject)GameObject.Instantiate((Object)Resources.Load("BtContainer"), new Vector3(xPos,yPos,-5), Quaternion.identity);
+			GameObject BtContainer = (GameObject)GameObject.Instantiate(Resources.Load("BtContainer"), new Vector3(xPos,yPos,-5), Quaternion.identity);
 			int numlvl = i+1+page;
 			string bttName = numlvl.ToString();
 			BtContainer.name=bttName;
