@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class CameraDirection : MonoBehaviour {
 
-	public void SwitchDirection(int a) {
-		transform.localEulerAngles = new Vector3(0,a,0);
+	public void SwitchDirection(int angle) {
+		transform.localEulerAngles = new Vector3(0,angle,0);
 	}
 }

@@ -208,9 +208,9 @@ public class LevelManager : MonoBehaviour
 	public void UnPauseGame(){
 		Time.timeScale=1;
 	}
-	public void UnPauseGameAndHide(string t){
-		Debug.Log(" UnPause with "+ t );
-		GameObject.Find(t).SetActive(false);
+	public void UnPauseGameAndHide(string objectName){
+		Debug.Log(" UnPause with "+ objectName );
+		GameObject.Find(objectName).SetActive(false);
 		Time.timeScale=1;
 
 	}
@@ -307,9 +307,9 @@ public class LevelManager : MonoBehaviour
 		Application.LoadLevel(scene);
 	} 
 
-	private IEnumerator ad(string m){
+	private IEnumerator ad(string placement){
 		yield return new WaitForSeconds(.1f);
-		StartCoroutine(GameManager.ShowAd(m));
+		StartCoroutine(GameManager.ShowAd(placement));
 	} 
 
 	/// <summary>

@@ -61,18 +61,18 @@ public class MenuCreator : MonoBehaviour {
 			myBt.Param=""+numlvl;
 
 			Transform StarContainer = BtContainer.transform.FindChild("Stars").FindChild("TPSprite");
-			TPSprite ms = StarContainer.GetComponent<TPSprite>();
+			TPSprite starSprite = StarContainer.GetComponent<TPSprite>();
 			// LevelStars holds stars+1, so 0 means locked and frame value-1 shows the star count.
 			int currentStars = GameManager.LevelStars[numlvl-1];
 			if(currentStars==0)
-			ms.anim.GoToAndStop(0);
-			else ms.anim.GoToAndStop(currentStars-1);
+			starSprite.anim.GoToAndStop(0);
+			else starSprite.anim.GoToAndStop(currentStars-1);
 			
 			Text.text = numlvl.ToString();
-			Transform bg = BtContainer.transform.FindChild("Locked");
+			Transform locked = BtContainer.transform.FindChild("Locked");
 			// Locked buttons keep the Locked overlay and have their button component disabled.
 			if(GameManager.LevelStars[numlvl-1] > 0 ){
-				bg.gameObject.SetActive(false);
+				locked.gameObject.SetActive(false);
 				Text.gameObject.SetActive(true);
 			}else{
 				Text.gameObject.SetActive(false);
