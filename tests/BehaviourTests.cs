@@ -4,7 +4,7 @@ using UnityEngine;
 
 using Xunit;
 
-public partial class Jobs
+public partial class GameTests
 {
 	static void Near(Vector3 expected, Vector3 actual)
 	{
@@ -26,7 +26,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J11_DecalIconIsDrawnAtItsTargetClampedInsideAndNotBehind()
+	public void DecalIconIsDrawnAtItsTargetClampedInsideAndNotBehind()
 	{
 		MainCamera();
 		var decal = new GameObject("Target").AddComponent<DecalIcon>();
@@ -43,7 +43,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J12_RotateTurnsAboutItsAxisAndBySpeedFromARandomStart()
+	public void RotateTurnsAboutItsAxisAndBySpeedFromARandomStart()
 	{
 		var axis = new GameObject("Axis").AddComponent<Rotate>();
 		axis.Axis = new Vector3(0, 1, 0);
@@ -59,7 +59,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J13_CarCamAroundOrbitsItsTargetLookingAtItsGroundPoint()
+	public void CarCamAroundOrbitsItsTargetLookingAtItsGroundPoint()
 	{
 		var orbit = new GameObject("Camera").AddComponent<CarCamAround>();
 		orbit.transform.position = new Vector3(0, 5, 0);
@@ -74,7 +74,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J14_CameraDirectionSetsTheYaw()
+	public void CameraDirectionSetsTheYaw()
 	{
 		var direction = new GameObject("Camera").AddComponent<CameraDirection>();
 		direction.SwitchDirection(90);
@@ -82,7 +82,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J15_TruckHitchesOnlyTheTrailersHitch()
+	public void TruckHitchesOnlyTheTrailersHitch()
 	{
 		var hitch = Body("Hitch", "EngancheCamion", true).AddComponent<EngancheCamion>();
 		hitch.guiEnganche = new GameObject("Prompt").AddComponent<GUITexture>();
@@ -108,7 +108,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J16_CheckpointsPassOnceForTheirTagOnly()
+	public void CheckpointsPassOnceForTheirTagOnly()
 	{
 		Play(1);
 		var spot = Body("Spot", "Untagged", true);
@@ -127,7 +127,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J17_SetScrollSpeedAdvancesTheTimerEitherWay()
+	public void SetScrollSpeedAdvancesTheTimerEitherWay()
 	{
 		var scroll = new GameObject("Sea").AddComponent<SetScrollSpeed>();
 		scroll.gameObject.AddComponent<Renderer>();
@@ -141,7 +141,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J18_BordPinsTypesOneAndTwoToTheBottomCorners()
+	public void BordPinsTypesOneAndTwoToTheBottomCorners()
 	{
 		var camera = MainCamera();
 		camera.transform.position = new Vector3(1, 2, 3);
@@ -160,7 +160,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J19_JSUseExampleConnectsOnItsButton()
+	public void JSUseExampleConnectsOnItsButton()
 	{
 		var example = new GameObject("Play Services");
 		example.AddComponent<JSUseExample>();

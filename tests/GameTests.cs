@@ -10,9 +10,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public partial class Jobs
+public partial class GameTests
 {
-	public Jobs()
+	public GameTests()
 	{
 		Host.Reset();
 		Scenes.Setup();
@@ -47,7 +47,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J1_StandardLevelIsWonThroughItsArches()
+	public void StandardLevelIsWonThroughItsArches()
 	{
 		GameManager.LevelStars[0] = 1;
 		GameManager.LevelStars[1] = 0;
@@ -76,7 +76,7 @@ public partial class Jobs
 	[InlineData(50, 0)]
 	[InlineData(25, 2)]
 	[InlineData(5, 3)]
-	public void J1_StarsFollowTheShareOfTimeLeft(float flight, int stars)
+	public void StarsFollowTheShareOfTimeLeft(float flight, int stars)
 	{
 		Play(1);
 		Win(flight);
@@ -84,7 +84,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J2_LevelIsLostOnceByCrashOrByTimeout()
+	public void LevelIsLostOnceByCrashOrByTimeout()
 	{
 		GameManager.LevelStars[0] = 1;
 		Play(1);
@@ -103,7 +103,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J3_BonusLevelIsWonByShootingBalloonsOnDistinctSpawns()
+	public void BonusLevelIsWonByShootingBalloonsOnDistinctSpawns()
 	{
 		Play(2);
 		var level = GameObject.Find("BonusLevel(Clone)").transform;
@@ -124,7 +124,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J4_BalloonLevelCountsShotBalloonsAsPassedElements()
+	public void BalloonLevelCountsShotBalloonsAsPassedElements()
 	{
 		Play(3);
 		Assert.NotNull(GameObject.Find("ShootButton"));
@@ -139,7 +139,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J5_ProjectilesFlyAndEndByLifetimeObstacleOrGround()
+	public void ProjectilesFlyAndEndByLifetimeObstacleOrGround()
 	{
 		Play(1);
 		Assert.Null(GameObject.Find("ShootButton"));
@@ -175,7 +175,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J6_PauseStopsTimeAndSoundAndResumeUndoesIt()
+	public void PauseStopsTimeAndSoundAndResumeUndoesIt()
 	{
 		var manager = Play(1);
 		Host.Click("Pause");
@@ -209,7 +209,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J7_NextRetryAndHomeLoadTheirScenes()
+	public void NextRetryAndHomeLoadTheirScenes()
 	{
 		Play(1);
 		After("Next");
@@ -233,7 +233,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J7_OddLevelsAreStandardAndEvenLevelsBonus()
+	public void OddLevelsAreStandardAndEvenLevelsBonus()
 	{
 		Scenes.Load(1);
 		Assert.Equal("Arch(Clone)", GameObject.Find("GameElements").transform.GetChild(0).name);
@@ -246,7 +246,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J8_MenuShowsStarsTimesAndLocksAndStartsALevel()
+	public void MenuShowsStarsTimesAndLocksAndStartsALevel()
 	{
 		GameManager.LevelStars[0] = 3;
 		GameManager.LevelStars[1] = 0;
@@ -278,7 +278,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J9_ProgressIsSavedAndLoadedAndEveryFourthLevelAsksForARating()
+	public void ProgressIsSavedAndLoadedAndEveryFourthLevelAsksForARating()
 	{
 		GameManager.LevelStars[0] = 1;
 		GameManager.LevelStars[1] = 0;
@@ -319,7 +319,7 @@ public partial class Jobs
 	}
 
 	[Fact]
-	public void J10_EditorSavesALevelThatTheGamePlays()
+	public void EditorSavesALevelThatTheGamePlays()
 	{
 		Edit(GameMode.Arch);
 		Place("SetGameElement");
